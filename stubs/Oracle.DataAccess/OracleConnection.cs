@@ -19,10 +19,11 @@ namespace Oracle.DataAccess.Client
         private const string ColsView =
             "CREATE TEMP VIEW cols AS SELECT table_name, column_name, " +
             "CASE WHEN p > 0 THEN substr(t, 1, p - 1) ELSE t END AS data_type, " +
-            "CASE WHEN p > 0 THEN CAST(substr(t, p + 1) AS INTEGER) ELSE 0 END AS data_length, " +
-            "CASE WHEN p > 0 AND t LIKE 'NUMBER(%' THEN CAST(substr(t, p + 1) AS INTEGER) END AS data_precision, " +
-            "CASE WHEN p > 0 AND t LIKE 'NUMBER(%' THEN CASE WHEN c > 0 THEN CAST(substr(t, c + 1) AS INTEGER) ELSE 0 END END AS data_scale " +
-            "FROM (SELECT m.name AS table_name, x.name AS column_name, x.type AS t, instr(x.type, '(') AS p, instr(x.type, ',') AS c " +
+            "CASE WHEN p > 0 THEN n ELSE 0 END AS data_length, " +
+            "CASE WHEN t LIKE 'NUMBER(%' THEN n END AS data_precision, " +
+            "CASE WHEN t LIKE 'NUMBER(%' THEN CASE WHEN c > 0 THEN CAST(substr(t, c + 1) AS INTEGER) ELSE 0 END END AS data_scale " +
+            "FROM (SELECT m.name AS table_name, x.name AS column_name, x.type AS t, instr(x.type, '(') AS p, instr(x.type, ',') AS c, " +
+            "CAST(substr(x.type, instr(x.type, '(') + 1) AS INTEGER) AS n " +
             "FROM sqlite_master m JOIN pragma_table_info(m.name) x WHERE m.type = 'table')";
 
         private SqliteConnection sqliteConnection;

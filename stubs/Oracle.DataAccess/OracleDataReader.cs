@@ -40,7 +40,7 @@ namespace Oracle.DataAccess.Client
             if (value is DateTime)
                 return new OracleDate((DateTime)value);
             if ((value is long) || (value is double))
-                return GetOracleDecimal(i);
+                return new OracleDecimal(Convert.ToDecimal(value, CultureInfo.InvariantCulture));
             return value;
         }
 
