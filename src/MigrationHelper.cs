@@ -95,6 +95,7 @@ namespace MigrationHelper
                 TableField nextField = new TableField(cName, cType, result.GetOracleDecimal(2).ToInt32(), result.GetOracleDecimal(3).ToInt32(), result.GetOracleDecimal(4).ToInt32());
                 tableFields.Add(nextField);
             }
+            result.Close();
 
             return tableFields.Count;
         }
@@ -132,6 +133,7 @@ namespace MigrationHelper
             qBuild.Append(" 1 from ");
             qBuild.Append(GetTableName(tableIndex));
 
+            if (tableReader != null) tableReader.Close();
             tableReader = oracleHelper.ReturnQueryResultAsDataReader(qBuild.ToString());
 
         }

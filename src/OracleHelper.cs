@@ -61,7 +61,9 @@ namespace MigrationHelper
             // Assumes at least one row; with none, reading column 0 fails.
             OracleDataReader result = ReturnQueryResultAsDataReader(query);
             result.Read();
-            return result.GetOracleValue(0).ToString();
+            string value = result.GetOracleValue(0).ToString();
+            result.Close();
+            return value;
 
         }
 
@@ -76,7 +78,9 @@ namespace MigrationHelper
             // Same single-row assumption as above; the value must fit in an Int32.
             OracleDataReader result = ReturnQueryResultAsDataReader(query);
             result.Read();
-            return result.GetOracleDecimal(0).ToInt32();
+            int value = result.GetOracleDecimal(0).ToInt32();
+            result.Close();
+            return value;
 
         }
 
@@ -90,6 +94,7 @@ namespace MigrationHelper
 
             while (result.Read())
                 resultList.Add(result.GetOracleValue(0).ToString());
+            result.Close();
 
             return resultList;
 

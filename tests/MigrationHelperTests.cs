@@ -80,6 +80,19 @@ namespace MigrationHelperTests
             Assert.True(helper.GetNextRow());
             Assert.True(helper.GetNextRow());
             Assert.False(helper.GetNextRow());
+
+            // Moving on from a part-read table closes its reader, which would lock out writers.
+            helper.GetTableData(0);
+            helper.GetNextRow();
+            helper.GetTableData(0);
+            while (helper.GetNextRow())
+            {
+            }
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + dataSource))
+            {
+                connection.Open();
+                Execute(connection, "DELETE FROM EMP");
+            }
         }
 
         [Fact]

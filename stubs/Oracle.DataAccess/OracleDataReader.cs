@@ -24,6 +24,14 @@ namespace Oracle.DataAccess.Client
             return sqliteReader.Read();
         }
 
+        /// <summary>
+        /// Releases the query's cursor.
+        /// </summary>
+        public void Close()
+        {
+            sqliteReader.Close();
+        }
+
         public bool IsDBNull(int i)
         {
             return sqliteReader.IsDBNull(i);
