@@ -35,9 +35,10 @@ namespace MigrationHelper
             cP.Password = password;
             cP.DataSource = dataSource;
 
-            // Every call replaces the helper without closing the previous connection; the returned
+            // Every call closes the previous connection and replaces the helper; the returned
             // flag is false when the open failed, and later calls still use the unconnected
             // helper.
+            CloseOracleConnection();
             oracleHelper = new OracleHelper(cP);
 
             return oracleHelper.Connected;
