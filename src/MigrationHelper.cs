@@ -117,7 +117,8 @@ namespace MigrationHelper
 
         /// <summary>
         /// The constant 1 after the last column absorbs the trailing comma, so a table with fields
-        /// A and B gives "SELECT A, B,  1 from T"; with no fields it selects only 1.
+        /// A and B gives SELECT "A", "B",  1 from "T"; with no fields it selects only 1. Names are
+        /// quoted, so mixed case, reserved words and spaces stay as the dictionary has them.
         /// </summary>
         public void GetTableData(int tableIndex)
         {
@@ -128,11 +129,13 @@ namespace MigrationHelper
             foreach (TableField field in this.tableFields)
             {
                 
+                qBuild.Append("\"");
                 qBuild.Append(field.ColumnName);
-                qBuild.Append(", ");
+                qBuild.Append("\", ");
             }
-            qBuild.Append(" 1 from ");
+            qBuild.Append(" 1 from \"");
             qBuild.Append(GetTableName(tableIndex));
+            qBuild.Append("\"");
 
             if (tableReader != null) tableReader.Close();
             tableReader = oracleHelper.ReturnQueryResultAsDataReader(qBuild.ToString());
