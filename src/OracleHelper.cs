@@ -114,8 +114,7 @@ namespace MigrationHelper
 
             // The reader is handed to the caller, who owns it; it stays open and uses this
             // connection.
-            OracleDataReader result = cmd.ExecuteReader();
-            return result;
+            return cmd.ExecuteReader();
 
         }
 
